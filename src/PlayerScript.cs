@@ -842,25 +842,29 @@ public class PlayerScript : MonoBehaviour {
 			
 			if (!TimeScript.mobile) {
 				
+				// Sensitivity scales both look axes; an inverted axis turns the other way.
+				float lookX = Sinput.GetAxis("Look Horizontal")*mouseSensitivity*(invertX ? -1 : 1);
+				float lookY = Sinput.GetAxis("Look Vertical")*mouseSensitivity*(invertY ? -1 : 1);
+				
 				if (Sinput.PrefersDeltaUse("Look Vertical")) {
-					camAngle.x -= Sinput.GetAxis("Look Vertical")*Time.deltaTime*180;
+					camAngle.x -= lookY*Time.deltaTime*180;
 					
 					
 					
 				}
 				else {
-					camAngle.x -= Sinput.GetAxis("Look Vertical")*0.15f;
+					camAngle.x -= lookY*0.15f;
 				}
 				
 				if (Sinput.PrefersDeltaUse("Look Horizontal")) {
-					camAngle.y += Sinput.GetAxis("Look Horizontal")*Time.deltaTime*180;
+					camAngle.y += lookX*Time.deltaTime*180;
 					
 					
 					
 				}
 				
 				else {
-					camAngle.y += Sinput.GetAxis("Look Horizontal")*0.15f;
+					camAngle.y += lookX*0.15f;
 				}
 
 			}
