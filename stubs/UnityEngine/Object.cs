@@ -126,8 +126,15 @@ namespace UnityEngine
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
+		/// <summary>
+		/// Deactivating stops a particle system on the object: it starts again from its beginning.
+		/// </summary>
 		public void SetActive (bool value)
 		{
+			if (!value && GetComponent<ParticleSystem>() != null)
+			{
+				GetComponent<ParticleSystem>().time = 0;
+			}
 			active = value;
 		}
 
