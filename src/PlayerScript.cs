@@ -239,6 +239,7 @@ public class PlayerScript : MonoBehaviour {
 						RaycastHit hit = new RaycastHit();
 						if (pausebutton.GetComponent<Collider>().Raycast (ray,out hit,99)) {
 							paused = true;
+							menu_pause.activeMenu=true;
 							Screen.lockCursor=false;
 							Cursor.visible=true;
 						}

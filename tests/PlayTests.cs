@@ -249,5 +249,6 @@ public class PlayTests
 		Run.Touch(1);
 		Run.Touch(1, new Vector2(734, 428));
 		Assert.True(Run.Script.paused);
+		Assert.Equal("PAUSEMENU>RESUMEGAME", Run.Menu);
 	}
 }
