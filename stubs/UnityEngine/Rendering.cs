@@ -175,7 +175,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
 		public bool isPlaying;
 
 		public void Play ()

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -175,6 +175,7 @@ namespace UnityEngine
 			PlayerPrefs.prefs.Clear();
 			SetInput(new string[0], new Dictionary<string, float>(), new Dictionary<int, Vector2>());
 			lastFingers.Clear();
+			Input.held.Clear();
 			Time.time = 0;
 			quit = false;
 			pendingLoad = null;
