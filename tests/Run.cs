@@ -27,6 +27,7 @@ public static class Run
 		TimeScript.mute = false;
 		TimeScript.mobile = mobile;
 		TimeScript.currentTime = 0;
+		TimeScript.musicIndex = 0;
 	}
 
 	public static void Frames (int count, params string[] keys)
