@@ -30,6 +30,12 @@ public static class Program
 		while (!Host.quit && (line = input.ReadLine()) != null)
 		{
 			string[] parts = (line.Trim() + " ").Split(new[] { ' ' }, 2);
+			int frames;
+			if (!int.TryParse(parts[0], out frames))
+			{
+				Console.Error.WriteLine("Skipped \"" + line + "\": a line is a frame count, then what is held, separated by commas.");
+				continue;
+			}
 			List<string> keys = new List<string>();
 			Dictionary<string, float> axes = new Dictionary<string, float>();
 			Dictionary<int, Vector2> touches = new Dictionary<int, Vector2>();
@@ -50,7 +56,7 @@ public static class Program
 				}
 			}
 			Host.SetInput(keys, axes, touches);
-			for (int i = 0; i < int.Parse(parts[0]) && !Host.quit; i++)
+			for (int i = 0; i < frames && !Host.quit; i++)
 			{
 				Host.Step();
 			}
@@ -61,6 +67,11 @@ public static class Program
 	static float Number (string text)
 	{
 		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	static string Format (float value)
+	{
+		return value.ToString("0.00", CultureInfo.InvariantCulture);
 	}
 
 	static bool Shows (string name)
@@ -74,7 +85,7 @@ public static class Program
 	/// </summary>
 	public static string Screen ()
 	{
-		List<string> shown = new List<string> { Host.sceneName, "time " + TimeScript.currentTime.ToString("0.00", CultureInfo.InvariantCulture) };
+		List<string> shown = new List<string> { Host.sceneName, "time " + Format(TimeScript.currentTime) };
 		foreach (OUYAMenuSet set in OUYAMenus.sets)
 		{
 			OUYAMenuItem item = set == null || !set.activeMenu ? null : set.menuItems.Find(i => i.highlighted);
@@ -83,11 +94,23 @@ public static class Program
 				shown.Add("menu " + set.menuName + " > " + item.buttonName);
 			}
 		}
+		GameObject strip = GameObject.Find("LevelStrip");
+		if (strip != null && strip.GetComponent<OUYAMenuScroller>().menuSet.activeMenu)
+		{
+			shown.Add("icons " + string.Join(" ", Array.ConvertAll(strip.GetComponent<OUYAMenuScroller>().levelSelectIcons, r => r.material.mainTexture.name)));
+		}
+		GameObject options = GameObject.Find("Menu_OPTIONS");
+		OUYASettingsDisplay display = options == null ? null : options.GetComponent<OUYASettingsDisplay>();
+		if (display != null && display.settingsMenu.activeMenu)
+		{
+			shown.Add(display.muteText.text + ", " + display.invertXText.text + ", " + display.invertYText.text + ", screen size " + Format(display.screenSizeSlider.localPosition.x) + ", sensitivity " + Format(display.sensitivitySlider.localPosition.x));
+		}
 		GameObject player = GameObject.Find("Player");
 		if (player != null)
 		{
 			string message = GameObject.Find("MessageText").GetComponent<TextMesh>().text;
 			shown.Add("player " + player.transform.position + (player.GetComponent<PlayerScript>().paused ? " paused" : ""));
+			shown.Add("camera " + GameObject.Find("Main Camera").transform.position);
 			if (message != "")
 			{
 				shown.Add("message \"" + message + "\"");
@@ -95,6 +118,11 @@ public static class Program
 			shown.Add("past selves " + GameObject.Find("_History").GetComponent<History>().pastSelves.Count);
 			shown.Add("rewind overlay " + (Shows("RewindOverlay") ? "on" : "off"));
 			shown.Add("fade " + (Shows("FadePlane") ? "on" : "off"));
+		}
+		GameObject music = GameObject.Find("Music");
+		if (music != null && music.GetComponent<AudioSource>().clip != null)
+		{
+			shown.Add("music " + music.GetComponent<AudioSource>().clip.name + " volume " + music.GetComponent<AudioSource>().volume.ToString(CultureInfo.InvariantCulture));
 		}
 		return string.Join(" | ", shown);
 	}

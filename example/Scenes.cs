@@ -19,8 +19,8 @@ public static class Scenes
 		Host.AddScene("story", Story);
 		Host.AddScene("level1", () => Level("level2", 0));
 		Host.AddScene("level2", () => Level("title", 1));
-		// The input library's own rebinding scene; nothing of it is here.
-		Host.AddScene("SinputRebind", () => { });
+		// The input library's own rebinding scene, as its stand-in has it.
+		Host.AddScene("SinputRebind", () => Make("SinputRebind").AddComponent<SinputRebind>());
 	}
 
 	static GameObject Make (string name, Vector3 position, Vector3 scale, Transform parent = null, int layer = 0)
