@@ -95,9 +95,10 @@ public static class Program
 			}
 		}
 		GameObject strip = GameObject.Find("LevelStrip");
-		if (strip != null && strip.GetComponent<OUYAMenuScroller>().menuSet.activeMenu)
+		OUYAMenuScroller scroller = strip == null ? null : strip.GetComponent<OUYAMenuScroller>();
+		if (scroller != null && scroller.menuSet.activeMenu)
 		{
-			shown.Add("icons " + string.Join(" ", Array.ConvertAll(strip.GetComponent<OUYAMenuScroller>().levelSelectIcons, r => r.material.mainTexture.name)));
+			shown.Add("icons " + string.Join(" ", Array.ConvertAll(scroller.levelSelectIcons, r => r.material.mainTexture.name)));
 		}
 		GameObject options = GameObject.Find("Menu_OPTIONS");
 		OUYASettingsDisplay display = options == null ? null : options.GetComponent<OUYASettingsDisplay>();
@@ -119,10 +120,11 @@ public static class Program
 			shown.Add("rewind overlay " + (Shows("RewindOverlay") ? "on" : "off"));
 			shown.Add("fade " + (Shows("FadePlane") ? "on" : "off"));
 		}
-		GameObject music = GameObject.Find("Music");
-		if (music != null && music.GetComponent<AudioSource>().clip != null)
+		GameObject musicObject = GameObject.Find("Music");
+		AudioSource music = musicObject == null ? null : musicObject.GetComponent<AudioSource>();
+		if (music != null && music.clip != null)
 		{
-			shown.Add("music " + music.GetComponent<AudioSource>().clip.name + " volume " + music.GetComponent<AudioSource>().volume.ToString(CultureInfo.InvariantCulture));
+			shown.Add("music " + music.clip.name + " volume " + music.volume.ToString(CultureInfo.InvariantCulture));
 		}
 		return string.Join(" | ", shown);
 	}
