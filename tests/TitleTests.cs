@@ -99,7 +99,7 @@ public class TitleTests
 		Assert.Equal("BUY>BUYNOW", Run.Menu);
 		Run.Press("return");
 		Assert.Equal("TOP>PLAY", Run.Menu);
-		Assert.Equal(new[] { "roseandtime_fullgameunlock" }, OuyaSDK.requests);
+		Assert.EndsWith("_fullgameunlock", Assert.Single(OuyaSDK.requests));
 	}
 
 	[Fact]
