@@ -772,49 +772,52 @@ public class PlayerScript : MonoBehaviour {
 						
 					}
 					
-					PlayerMoment useMoment = moments[ind];
+					// A fresh run has no moments until its first frame is recorded; nothing is replayed then.
+					if (moments.Count>0) {
+						PlayerMoment useMoment = moments[ind];
 					
-					if (moments.Count>0&&ind<moments.Count-1) {
+						if (moments.Count>0&&ind<moments.Count-1) {
 						
-						// Between two samples the pose is interpolated toward the next one, so
-						// sparse recording still replays smoothly.
-						useMoment = moments[ind].Interpolate(moments[ind+1],TimeScript.currentTime);
+							// Between two samples the pose is interpolated toward the next one, so
+							// sparse recording still replays smoothly.
+							useMoment = moments[ind].Interpolate(moments[ind+1],TimeScript.currentTime);
 						
-					}
+						}
 					
-					transform.position = useMoment.position;
-					lookDir = useMoment.lookDirection;
-					animObj.transform.LookAt(animObj.transform.position+lookDir);
-					animObj.GetComponent<Animation>().Play(useMoment.animation);
-					animObj.GetComponent<Animation>()[moments[ind].animation].normalizedTime=useMoment.animationTime;
+						transform.position = useMoment.position;
+						lookDir = useMoment.lookDirection;
+						animObj.transform.LookAt(animObj.transform.position+lookDir);
+						animObj.GetComponent<Animation>().Play(useMoment.animation);
+						animObj.GetComponent<Animation>()[moments[ind].animation].normalizedTime=useMoment.animationTime;
 					
-					if (moments[ind].parentObj!=null) {
+						if (moments[ind].parentObj!=null) {
 						
-						movingPlatformObj.transform.parent = 
-							moments[ind].parentObj.transform;
+							movingPlatformObj.transform.parent = 
+								moments[ind].parentObj.transform;
 						
-						movingPlatformObj.transform.localPosition = useMoment.position;
-						
-						
-						// The stored local position is the ground point under the feet, so one
-						// unit up puts the body back where the downward probe started.
-						transform.position = movingPlatformObj.transform.position+Vector3.up;
-						
-						lastPlatformPos = movingPlatformObj.transform.position;
-						
-					}
-					else {
+							movingPlatformObj.transform.localPosition = useMoment.position;
 						
 						
-						movingPlatformObj.transform.parent=null;
-						movingPlatformObj.transform.localScale = Vector3.one;
-						movingPlatformObj.transform.position = transform.position;
+							// The stored local position is the ground point under the feet, so one
+							// unit up puts the body back where the downward probe started.
+							transform.position = movingPlatformObj.transform.position+Vector3.up;
 						
-						lastPlatformPos = movingPlatformObj.transform.position;
+							lastPlatformPos = movingPlatformObj.transform.position;
 						
-					}
+						}
+						else {
+						
+						
+							movingPlatformObj.transform.parent=null;
+							movingPlatformObj.transform.localScale = Vector3.one;
+							movingPlatformObj.transform.position = transform.position;
+						
+							lastPlatformPos = movingPlatformObj.transform.position;
+						
+						}
 
-					movingPlatformObj.transform.LookAt(movingPlatformObj.transform.position+lookDir);
+						movingPlatformObj.transform.LookAt(movingPlatformObj.transform.position+lookDir);
+					}
 
 				}
 				else {

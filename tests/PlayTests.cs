@@ -164,6 +164,13 @@ public class PlayTests
 		Assert.Equal(new Vector3(0, 1, 6), Crystal.pos);
 		Assert.Equal(0, Run.Player.x, 3);
 		Assert.True(Run.Player.z > 4);
+
+		// Rewind held as the next time lerp ends: the fresh run has no moments yet, and the frame
+		// still goes on to the look.
+		Run.Seconds(0.5f, "w");
+		Run.Seconds(1.6f, "r", "l");
+		Assert.Equal(new Vector3(5, 1, 0), Run.Player);
+		Assert.True(Camera.eulerAngles.y > 0);
 	}
 
 	[Fact]
