@@ -200,7 +200,7 @@ public class PastPlayer : MonoBehaviour {
 		animObj.GetComponent<Animation>().Play(currentMoment.animation);
 		// The clip named by the selected moment is the one played, because Interpolate keeps the
 		// earlier moment's clip.
-		animObj.GetComponent<Animation>()[moments[selectMoment].animation].normalizedTime = currentMoment.animationTime;
+		animObj.GetComponent<Animation>()[moments[selectMoment].animation].time = currentMoment.animationTime;
 
 		// On a platform, the position is local to it. A child helper object converts it to world
 		// space, lifted by one unit.

@@ -788,7 +788,7 @@ public class PlayerScript : MonoBehaviour {
 						lookDir = useMoment.lookDirection;
 						animObj.transform.LookAt(animObj.transform.position+lookDir);
 						animObj.GetComponent<Animation>().Play(useMoment.animation);
-						animObj.GetComponent<Animation>()[moments[ind].animation].normalizedTime=useMoment.animationTime;
+						animObj.GetComponent<Animation>()[moments[ind].animation].time=useMoment.animationTime;
 					
 						if (moments[ind].parentObj!=null) {
 						
@@ -1268,7 +1268,7 @@ public class PlayerScript : MonoBehaviour {
 		transform.position=moments[moments.Count-1].position;
 		animObj.transform.LookAt(animObj.transform.position+moments[moments.Count-1].lookDirection);
 		animObj.GetComponent<Animation>().Play(moments[moments.Count-1].animation);
-		animObj.GetComponent<Animation>()[moments[moments.Count-1].animation].normalizedTime=moments[moments.Count-1].animationTime;
+		animObj.GetComponent<Animation>()[moments[moments.Count-1].animation].time=moments[moments.Count-1].animationTime;
 		
 		
 	}

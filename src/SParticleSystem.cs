@@ -218,4 +218,11 @@ public class SParticleSystem : MonoBehaviour
 		// sets seednext.
 		ResolveParticlesAtTime (TimeScript.currentTime + particleLife + 1);
 	}
+
+	void OnDestroy ()
+	{
+		// helper was made in Start and does not go with this object, so it is removed here.
+		if (helper != null)
+			Destroy (helper.gameObject);
+	}
 }

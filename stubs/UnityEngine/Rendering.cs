@@ -110,13 +110,6 @@ namespace UnityEngine
 	{
 		public float speed = 1;
 		public float time;
-
-		// Every clip here is one second long.
-		public float normalizedTime
-		{
-			get { return time; }
-			set { time = value; }
-		}
 	}
 
 	/// <summary>
