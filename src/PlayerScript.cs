@@ -776,7 +776,7 @@ public class PlayerScript : MonoBehaviour {
 					if (moments.Count>0) {
 						PlayerMoment useMoment = moments[ind];
 					
-						if (moments.Count>0&&ind<moments.Count-1) {
+						if (ind<moments.Count-1) {
 						
 							// Between two samples the pose is interpolated toward the next one, so
 							// sparse recording still replays smoothly.
