@@ -80,14 +80,14 @@ public class SParticleSystem : MonoBehaviour
 		particles = new ParticleSystem.Particle[particleCount];
 
 		
-		float divisor = 1f / (float)particleCount;
+		float divisor = 1f / particleCount;
 
 		for (int i=0; i<sparticles.Length; i++)
 		{
 			sparticles[i] = new SParticle();
 			// Offsets are spread evenly over one life: with 5 particles they are 0, 0.2, 0.4, 0.6,
 			// 0.8, plus up to randomSpread.
-			sparticles[i].startOffset = (float)i * divisor + Random.Range(0, randomSpread);
+			sparticles[i].startOffset = i * divisor + Random.Range(0, randomSpread);
 
 			sparticles[i].startSize = Random.Range(startSizeA, startSizeB);
 			sparticles[i].endSize = Random.Range(endSizeA, endSizeB);
